@@ -60,6 +60,7 @@ public class FrigateAI : EnemyAI {
 		Transform missile = Instantiate(this.missilePrefab, transform.position, rot) as Transform;
 		MissileControllerAI mCtrl = missile.GetComponent<MissileControllerAI>();
 		mCtrl.Owner = gameObject;
+		mCtrl.Starter(secondaryTarget.transform, mCtrl.speed);
 		
 		yield return new WaitForSeconds(0.5f);
 		

@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public class ChooseController : MonoBehaviour {
+	public delegate void Callback();
+}
