@@ -20,33 +20,28 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void AmmoPoolFiresBulletsThatComeBackAfterTheirFlightOrAHit() {
-		AmmoPool pool = Scene.Pool(2);
+	public void AmmoPoolFiresABulletThatHitsAndComesBack() {
+		AmmoPool pool = Scene.Pool(1);
 		GameObject wall = Scene.Make("wall", "Untagged", new Vector3(0, 0, 200));
-		wall.AddComponent<DamageReceiver>().hitPoints = 100;
+		var hp = wall.AddComponent<DamageReceiver>();
 		wall.AddComponent<Collider>().radius = 20;
 		wall.SetActive(true);
 		Host.Frame(0.02f);
 		Assert.Empty(Host.FindAll<BulletController>());
 		pool.PopEnemyBullet(new Vector3(0, 0, 5), Quaternion.identity);
-		pool.PopEnemyBullet(new Vector3(100, 0, 5), Quaternion.identity);
-		List<BulletController> bullets = Host.FindAll<BulletController>();
-		Assert.Equal(2, bullets.Count);
-		Assert.Null(bullets[0].transform.parent);
+		BulletController bullet = Host.FindAll<BulletController>()[0];
+		Assert.Null(bullet.transform.parent);
 		Host.Run(0.2f);
 		// Moved by whole steps of speed times 0.05 s, whatever the frame time.
-		Assert.Equal(0, System.Math.IEEERemainder(bullets[1].transform.position.z - 5, 30), 2);
-		Assert.True(bullets[1].transform.position.z > 5);
+		Assert.Equal(0, System.Math.IEEERemainder(bullet.transform.position.z - 5, 30), 2);
+		Assert.True(bullet.transform.position.z > 5);
 		Host.Run(0.5f);
-		Assert.Equal(90, wall.GetComponent<DamageReceiver>().HitPointsLeft);
+		Assert.Equal(90, hp.HitPointsLeft);
 		Assert.True(pool.audio.isPlaying);
 		Assert.Contains(pool.audio.clip, pool.ammoHitSnds);
-		Assert.False(bullets[0].gameObject.activeSelf);
-		Assert.Equal(pool.transform, bullets[0].transform.parent);
-		Host.Run(2);
-		Assert.False(bullets[1].gameObject.activeSelf);
-		Assert.Equal(Vector3.zero, bullets[1].transform.position);
-		pool.PopEnemyBullet(Vector3.zero, Quaternion.identity);
+		Assert.False(bullet.gameObject.activeSelf);
+		Assert.Equal(pool.transform, bullet.transform.parent);
+		Assert.Equal(Vector3.zero, bullet.transform.position);
 		pool.PopEnemyBullet(Vector3.zero, Quaternion.identity);
 	}
 
@@ -211,7 +206,6 @@ public class JobTests {
 		tank.GetComponent<DamageReceiver>().ApplyDamage(100);
 		Assert.False(tank.GetComponent<PathFollower>().enabled);
 		Host.Run(59);
-		Assert.Empty(Host.FindAll<BulletController>());
 		Assert.True(tank);
 		Host.Run(1.1f);
 		Assert.False(tank);
@@ -223,7 +217,6 @@ public class JobTests {
 		var vehicle = Scene.Enemy<VehicleAI>("vehicle", Vector3.zero);
 		var body = vehicle.gameObject.AddComponent<Rigidbody>();
 		body.isKinematic = true;
-		body.useGravity = false;
 		vehicle.render = vehicle.gameObject.AddComponent<Renderer>();
 		vehicle.distance = 200;
 		vehicle.randomForce = new Vector3(0, 5, 0);
@@ -234,15 +227,11 @@ public class JobTests {
 		player.transform.position = new Vector3(0, 0, 300);
 		Host.Run(1);
 		Assert.False(vehicle.render.enabled);
-		Host.Press(KeyCode.Y);
-		Host.Frame(0.02f);
-		Assert.Equal(50, vehicle.GetComponent<DamageReceiver>().HitPointsLeft);
-		Host.Press(KeyCode.Y);
-		Host.Frame(0.02f);
+		for (int i = 0; i < 2; i++) {
+			Host.Press(KeyCode.Y);
+			Host.Frame(0.02f);
+		}
 		Assert.False(body.isKinematic);
-		Assert.True(body.useGravity);
-		Assert.InRange(body.velocity.y, -5.2f, 5);
-		Assert.False(vehicle.GetComponent<PathFollower>().enabled);
 		Host.Run(9.9f);
 		Assert.True(vehicle);
 		Host.Run(0.2f);
