@@ -103,8 +103,8 @@ public class AmmoPool : MonoBehaviour {
 	}
 	
 	public void PopEnemyBullet(Vector3 pos, Quaternion rot) {
-		// Dequeue throws once all cached bullets are live, so the pool size caps bullets in
-		// flight.
+		// Nothing fires once all cached bullets are live, so the pool size caps bullets in flight.
+		if (this.enemyCachedBullets.Count == 0) return;
 		this.enemyBulletReady = this.enemyCachedBullets.Dequeue();
 		this.enemyBulletReady.transform.gameObject.SetActive(true);
 		// Unparenting keeps a fired bullet from moving with the pool object.
@@ -117,6 +117,7 @@ public class AmmoPool : MonoBehaviour {
 		// After DestroyBullets disables the pool, returned bullets are destroyed instead of
 		// re-queued.
 		if (!enabled) {
+			this.liveBullets.Remove(bullet);
 			Destroy(bullet.gameObject);
 			return;
 		}
@@ -129,6 +130,7 @@ public class AmmoPool : MonoBehaviour {
 	}
 	
 	public void PopPlayerBullet(Vector3 pos, Quaternion rot) {
+		if (this.playerCachedBullets.Count == 0) return;
 		this.playerBulletReady = this.playerCachedBullets.Dequeue();
 		this.playerBulletReady.transform.gameObject.SetActive(true);
 		this.playerBulletReady.gameObject.transform.parent = null;
@@ -138,6 +140,7 @@ public class AmmoPool : MonoBehaviour {
 	
 	public void PushPlayerBullet(BulletController bullet) {
 		if (!enabled) {
+			this.liveBullets.Remove(bullet);
 			Destroy(bullet.gameObject);
 			return;
 		}

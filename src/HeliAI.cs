@@ -42,7 +42,7 @@ public class HeliAI: EnemyAI {
 	
 	/// <summary>
 	/// Range is checked every half second rather than every frame; this coroutine runs until
-	/// stopped externally.
+	/// stopped externally or the helicopter dies.
 	/// </summary>
 	IEnumerator CheckDistance() {
 		while (true) {
@@ -57,12 +57,16 @@ public class HeliAI: EnemyAI {
 				}
 			}else {
 				// Clearing the flag ends the Shoot loop at its next wait.
-				if (shoot) shoot = false;
+				if (shoot) {
+					shoot = false;
+					machinegun.audio.Stop();
+				}
 			}
 			
 			if (damageReceiver.HitPointsLeft <= 0) {
 				StopCoroutine("Shoot");
 				machinegun.audio.Stop();
+				yield break;
 			}
 		}
 	}
@@ -74,7 +78,7 @@ public class HeliAI: EnemyAI {
 			mgunRt = (machinegun.rotation.eulerAngles - body.rotation.eulerAngles);
 			// Bullets fire only when the gun's yaw is within 60 degrees of the body's, limiting
 			// the firing arc.
-			if (Mathf.Abs(mgunRt.y) < 60) {
+			if (Mathf.Abs(Mathf.DeltaAngle(0, mgunRt.y)) < 60) {
 				Vector3 accuracyRnd = new Vector3(Random.Range(-accuracy, accuracy), Random.Range(-accuracy, accuracy), 0);
 				Quaternion rot = new Quaternion();
 				rot.eulerAngles = machinegun.eulerAngles + accuracyRnd;

@@ -60,20 +60,22 @@ public class ShipAI : EnemyAI {
 					if (machinegun.audio) machinegun.audio.Play();
 				}
 			}else {
-				// Leaving range resets the turret body to its rest orientation.
+				// Leaving range resets the turret body to its rest orientation and stops the gun sound.
 				if (shoot) {
 					shoot = false;
+					if (machinegun.audio) machinegun.audio.Stop();
 					
 					body.localRotation = Quaternion.identity;
 					
 				}
 			}
 			
-			// Death stops both guns but not this range loop itself.
+			// Death stops both guns and this range loop.
 			if (damageReceiver.HitPointsLeft <= 0) {
 				StopCoroutine("Shoot");
 				StopCoroutine("ShootMissile");
 				if (machinegun.audio) machinegun.audio.Stop();
+				yield break;
 			}
 		}
 	}
@@ -83,7 +85,7 @@ public class ShipAI : EnemyAI {
 		while (shoot) {
 			machinegun.LookAt(target.transform);
 			mgunRt = (machinegun.rotation.eulerAngles - transform.rotation.eulerAngles);
-			if (Mathf.Abs(mgunRt.y) < 60) {
+			if (Mathf.Abs(Mathf.DeltaAngle(0, mgunRt.y)) < 60) {
 				Vector3 accuracyRnd = new Vector3(UnityEngine.Random.Range(-accuracy, accuracy), UnityEngine.Random.Range(-accuracy, accuracy), 0);
 				Quaternion rot = new Quaternion();
 				rot.eulerAngles = machinegun.eulerAngles + accuracyRnd;

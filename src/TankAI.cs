@@ -78,7 +78,7 @@ public class TankAI : EnemyAI {
 			
 			machinegun.LookAt(futurePos);
 			mgunRt = (machinegun.rotation.eulerAngles - transform.rotation.eulerAngles);
-			if (Mathf.Abs(mgunRt.y) < 60) {
+			if (Mathf.Abs(Mathf.DeltaAngle(0, mgunRt.y)) < 60) {
 				Vector3 accuracyRnd = new Vector3(UnityEngine.Random.Range(-accuracy, accuracy), UnityEngine.Random.Range(-accuracy, accuracy), 0);
 				Quaternion rot = new Quaternion();
 				rot.eulerAngles = machinegun.eulerAngles + accuracyRnd;

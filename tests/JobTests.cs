@@ -103,13 +103,13 @@ public class JobTests {
 
 	[Fact]
 	public void HeliShootsInRangeStopsOutOfRangeOrDeadAndReactivates() {
-		Scene.Pool(20);
+		Scene.Pool(3);
 		GameObject aim = Scene.Make("aim", "enemyAimTgt", new Vector3(50, 0, 100));
 		var heli = Scene.Enemy<HeliAI>("heli", Vector3.zero);
 		heli.body = Scene.Body(heli);
 		aim.SetActive(true);
 		heli.gameObject.SetActive(true);
-		Host.Run(1);
+		Host.Run(4);
 		Assert.NotEmpty(Host.FindAll<BulletController>());
 		Assert.True(heli.machinegun.audio.isPlaying);
 		aim.transform.position = new Vector3(500, 0, 1000);

@@ -15,8 +15,8 @@ public class RuleTests {
 		Assert.Same(pool, AmmoPool.Instance);
 		Host.Frame(0.02f);
 		pool.PopEnemyBullet(Vector3.zero, Quaternion.identity);
-		Assert.Throws<System.InvalidOperationException>(() => pool.PopEnemyBullet(Vector3.zero, Quaternion.identity));
-		BulletController live = Host.FindAll<BulletController>()[0];
+		pool.PopEnemyBullet(Vector3.zero, Quaternion.identity);
+		BulletController live = Assert.Single(Host.FindAll<BulletController>());
 		pool.DestroyBullets();
 		Host.Run(2.5f);
 		Assert.False(live);
@@ -105,9 +105,10 @@ public class RuleTests {
 	}
 
 	[Fact]
-	public void GunHoldsFireAtATargetOutsideItsArc() {
+	public void GunHoldsFireOutsideItsArcAndFiresWithinItLeftOfNorth() {
 		Scene.Pool(5);
-		Scene.Make("aim", "enemyAimTgt", new Vector3(100, 0, 10)).SetActive(true);
+		GameObject aim = Scene.Make("aim", "enemyAimTgt", new Vector3(100, 0, 10));
+		aim.SetActive(true);
 		var heli = Scene.Enemy<HeliAI>("heli", Vector3.zero);
 		heli.body = Scene.Body(heli);
 		heli.rotationSpeed = 0;
@@ -115,5 +116,8 @@ public class RuleTests {
 		Host.Run(1);
 		Assert.True(heli.machinegun.audio.isPlaying);
 		Assert.Empty(Host.FindAll<BulletController>());
+		aim.transform.position = new Vector3(-50, 0, 100);
+		Host.Run(1);
+		Assert.NotEmpty(Host.FindAll<BulletController>());
 	}
 }

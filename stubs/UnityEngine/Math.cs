@@ -73,6 +73,7 @@ namespace UnityEngine {
 
 	public static class Mathf {
 		public static float Abs(float f) { return Math.Abs(f); }
+		public static float DeltaAngle(float a, float b) { return (float)Math.IEEERemainder(b - a, 360); }
 	}
 
 	public static class Random {
