@@ -22,7 +22,7 @@ public class FrigateAI : EnemyAI {
 	}
 	
 	protected override void OnFixedUpdate() {
-		transform.position= transform.position + new Vector3(0, 0f, 0);
+		transform.position= transform.position + Vector3.zero;
 	
 		if (!target) return;
 		
