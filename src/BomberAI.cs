@@ -53,7 +53,7 @@ public class BomberAI : EnemyAI {
 			// Unparenting first means the bomb no longer follows the bomber after release.
 			go.transform.parent = null;
 			go.SetActive(true);
-			go.rigidbody.AddRelativeForce(Vector3.up * (this.velo), ForceMode.VelocityChange);
+			go.rigidbody.AddRelativeForce(Vector3.up * this.velo, ForceMode.VelocityChange);
 			yield return new WaitForSeconds(bombingInterval);
 		}
 	}

@@ -26,7 +26,7 @@ public class FrigateAI : EnemyAI {
 	
 		if (!target) return;
 		
-		float distance = (Vector3.Distance(transform.position, target.transform.position));
+		float distance = Vector3.Distance(transform.position, target.transform.position);
 		// Lead grows with player speed and distance: at speed 300 and distance 2400 the aim point
 		// sits 600 units ahead along the target's forward.
 		float playerProjection = (MoverController.Instance.rigidbody.velocity.magnitude * distance) / 1200;

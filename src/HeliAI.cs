@@ -75,7 +75,7 @@ public class HeliAI: EnemyAI {
 		shoot = true;
 		while (shoot) {
 			machinegun.LookAt(target.transform);
-			mgunRt = (machinegun.rotation.eulerAngles - body.rotation.eulerAngles);
+			mgunRt = machinegun.rotation.eulerAngles - body.rotation.eulerAngles;
 			// Bullets fire only when the gun's yaw is within 60 degrees of the body's, limiting
 			// the firing arc.
 			if (Mathf.Abs(Mathf.DeltaAngle(0, mgunRt.y)) < 60) {

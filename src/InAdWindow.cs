@@ -58,7 +58,6 @@ public class InAdWindow : MonoBehaviour {
 		this.area.x = Screen.width * 0.5f - w * 0.5f;
 		this.area.y = Screen.height * 0.5f - this.area.height * 0.5f;
 		
-		this.centerImgRct = new Rect();
 		this.centerImgRct = RectUtility.PropToRect(this.centerImgProp, this.area);
 		this.centerImgRct.x += this.area.x;
 		this.centerImgRct.y += this.area.y;

@@ -84,7 +84,7 @@ public class ShipAI : EnemyAI {
 		shoot = true;
 		while (shoot) {
 			machinegun.LookAt(target.transform);
-			mgunRt = (machinegun.rotation.eulerAngles - transform.rotation.eulerAngles);
+			mgunRt = machinegun.rotation.eulerAngles - transform.rotation.eulerAngles;
 			if (Mathf.Abs(Mathf.DeltaAngle(0, mgunRt.y)) < 60) {
 				Vector3 accuracyRnd = new Vector3(UnityEngine.Random.Range(-accuracy, accuracy), UnityEngine.Random.Range(-accuracy, accuracy), 0);
 				Quaternion rot = new Quaternion();

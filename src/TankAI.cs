@@ -69,7 +69,7 @@ public class TankAI : EnemyAI {
 	IEnumerator Shoot() {
 		shoot = true;
 		while (shoot) {
-			float distance = (Vector3.Distance(transform.position, target.transform.position));
+			float distance = Vector3.Distance(transform.position, target.transform.position);
 			// Lead uses the player mover's speed whatever the target is, scaled by distance over
 			// 1200.
 			float playerProjection = (MoverController.Instance.rigidbody.velocity.magnitude * distance) / 1200;
@@ -77,7 +77,7 @@ public class TankAI : EnemyAI {
 			///Criando uma predicao de tiro .. auto lock
 			
 			machinegun.LookAt(futurePos);
-			mgunRt = (machinegun.rotation.eulerAngles - transform.rotation.eulerAngles);
+			mgunRt = machinegun.rotation.eulerAngles - transform.rotation.eulerAngles;
 			if (Mathf.Abs(Mathf.DeltaAngle(0, mgunRt.y)) < 60) {
 				Vector3 accuracyRnd = new Vector3(UnityEngine.Random.Range(-accuracy, accuracy), UnityEngine.Random.Range(-accuracy, accuracy), 0);
 				Quaternion rot = new Quaternion();
