@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>The rules and branches the jobs rest on.</summary>
+/// <summary>The rules and branches the scripts rest on.</summary>
 public class RuleTests {
 
 	public RuleTests() {

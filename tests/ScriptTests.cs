@@ -4,10 +4,10 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-/// <summary>One test a job, each through the script's own start and the stand-in's frames.</summary>
-public class JobTests {
+/// <summary>One test a script, each through its own start and the stand-in's frames.</summary>
+public class ScriptTests {
 
-	public JobTests() {
+	public ScriptTests() {
 		Host.NewScene();
 	}
 
